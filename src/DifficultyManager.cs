@@ -195,7 +195,7 @@ public class DifficultyManager
         if (LevelManager.current.levelStats.continuesPurchased > 0 || LevelManager.current.levelIndex < GlobalSettings.gameConfig.GetInt("DifficultySystemMinLevel") 
             || LevelManager.current.levelIndex <= GlobalSettings.maxLevelCompleted)
         {
-            Debug.Log ("Ignoring level lost for PD");
+            Debug.Log ("Ignoring level won for PD");
             return;
         }
 

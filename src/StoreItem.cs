@@ -93,7 +93,7 @@ public class StoreItem : MonoBehaviour {
 								itemTitle.UpdateText (itemLevelData.GetString ("storeName"));
 								itemPrice.UpdateText (itemLevelData.GetNumber ("price").ToString ("N0"));
 								price = itemLevelData ["price"].Int;
-								currency = "coins";
+								currency = itemLevelData.ContainsKey ("currency") ? itemLevelData.GetString ("currency") : "coins";
 								// An unaffordable item gets its button drawn at half alpha and its
 								// price in a dark colour without the back text.
 								if (!StoreManager.CanAfford (this)) {

@@ -1,0 +1,6 @@
+public enum LevelState {
+	Running,
+	Paused,
+	Won,
+	Lost
+}
