@@ -14,7 +14,7 @@ using UnityEngine;
 public class Program {
 	public static int Main(string[] args) {
 		string scene = args.Length > 0 ? args[0] : "level";
-		string level = args.Length > 1 ? args[1] : "score_01";
+		string level = args.Length > 1 ? args[1] : (scene == "store" ? "maze_01" : "score_01");
 		if (scene == "level") {
 			Scenes.Level(level);
 		} else if (scene == "store") {

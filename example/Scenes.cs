@@ -56,12 +56,12 @@ public static class Scenes {
 
 		ScoreManager scoreManager = Add<ScoreManager>(Make("ScoreManager", null));
 
-		GameObject shots = Make("ShotController", null, 0, 2.5f);
+		GameObject shots = Make("ShotController", null, 0, 1.5f);
 		LineRenderer line = Add<LineRenderer>(shots);
 		Add<ShotController>(shots).trajectoryRenderer = line;
 
 		GameObject castle = Make("Castle", Make("CastleContainer", null).transform);
-		GameObject king = Make("King", castle.transform, 0, 2.5f);
+		GameObject king = Make("King", castle.transform, 0, 1.5f);
 		Add<SkeletonAnimation>(king);
 		Add<King>(king);
 
@@ -149,7 +149,9 @@ public static class Scenes {
 		Rigidbody2D body = Add<Rigidbody2D>(box);
 		body.isKinematic = true;
 		LevelSelectBox levelSelect = Add<LevelSelectBox>(box);
-		Add<tk2dUIItem>(Make("BasicButton", Make("InnerContainer", box.transform).transform));
+		GameObject inner = Make("InnerContainer", box.transform);
+		Add<tk2dUIItem>(Make("BasicButton", inner.transform));
+		levelSelect.worldTitle = Label("Title", inner.transform);
 
 		for (int i = 1; i <= 2; i++) {
 			GameObject worldObject = Make("World" + i, area.contentContainer.transform, 20 * (i - 1), 7.5f);

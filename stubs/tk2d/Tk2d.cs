@@ -15,13 +15,15 @@ public class tk2dSprite : MonoBehaviour {
 public class tk2dTextMesh : MonoBehaviour {
 	public string text = "";
 	public Color color = Color.white;
-	string committed;
+	string committed = "";
 
 	public void Commit() {
 		if (text == committed) return;
 		committed = text;
+		// The nearest two parents say whose text it is.
 		string path = name;
-		for (Transform t = transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+		Transform t = transform.parent;
+		for (int i = 0; i < 2 && t != null; i++, t = t.parent) path = t.name + "/" + path;
 		Debug.Log("[text] " + path + ": " + text);
 	}
 }
