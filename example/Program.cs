@@ -15,6 +15,8 @@ public class Program {
 	public static int Main(string[] args) {
 		string scene = args.Length > 0 ? args[0] : "level";
 		string level = args.Length > 1 ? args[1] : (scene == "store" ? "maze_01" : "score_01");
+		// A seed makes a run repeatable.
+		if (args.Length > 2) UnityEngine.Random.InitState(int.Parse(args[2]));
 		if (scene == "level") {
 			Scenes.Level(level);
 		} else if (scene == "store") {
@@ -22,7 +24,7 @@ public class Program {
 		} else if (scene == "worldselect") {
 			Scenes.WorldSelect();
 		} else {
-			Console.WriteLine("usage: Example level <levelName> | store [levelName] | worldselect");
+			Console.WriteLine("usage: Example level <levelName> [seed] | store [levelName] [seed] | worldselect");
 			return 2;
 		}
 		Host host = new Host();
@@ -35,7 +37,8 @@ public class Program {
 /// <summary>Does the player's and the engine's part: input, frames and what a player would see.</summary>
 public class Host {
 	public const float Frame = 1 / 60f;
-	int trajectoryPoints;
+	string trajectory = "hidden";
+	int knights, cannonballs;
 
 	public void Execute(string line) {
 		string[] words = line.Trim().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -97,6 +100,8 @@ public class Host {
 		for (float t = 0; t < seconds - 0.0001f; t += Frame) {
 			Engine.Step(Frame);
 			ShowTrajectory();
+			ShowCount("knights in the air", "Knight", ref knights);
+			ShowCount("cannonballs", "Cannonball", ref cannonballs);
 		}
 	}
 
@@ -105,10 +110,17 @@ public class Host {
 		GameObject shots = GameObject.Find("ShotController");
 		LineRenderer line = shots != null ? shots.GetComponent<LineRenderer>() : null;
 		int points = line != null && line.enabled ? line.vertexCount : 0;
-		if (points == trajectoryPoints) return;
-		trajectoryPoints = points;
-		if (points > 0) Console.WriteLine("[trajectory] " + points + " points, from " + line.GetPosition(0) + " to " + line.GetPosition(points - 1));
-		else Console.WriteLine("[trajectory] hidden");
+		string shown = points > 0 ? points + " points, from " + line.GetPosition(0) + " to " + line.GetPosition(points - 1) : "hidden";
+		if (shown == trajectory) return;
+		trajectory = shown;
+		Console.WriteLine("[trajectory] " + shown);
+	}
+
+	void ShowCount(string what, string tag, ref int shown) {
+		int count = GameObject.FindGameObjectsWithTag(tag).Length;
+		if (count == shown) return;
+		shown = count;
+		Console.WriteLine("[" + what + "] " + count);
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }

@@ -43,6 +43,8 @@ public static class Scenes {
 	/// <summary>A level scene playing Resources/Levels/levelName.</summary>
 	public static LevelManager Level(string levelName) {
 		Engine.Reset();
+		// The project's collision matrix: thrown knights pass through each other.
+		Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Knights"), LayerMask.NameToLayer("Knights"));
 		Camera();
 
 		GameObject sound = Make("SoundManager", null);

@@ -64,7 +64,7 @@ namespace UnityEngine {
 	}
 
 	public static class LayerMask {
-		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Enemies" };
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Enemies", "Knights" };
 
 		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
 	}
@@ -74,6 +74,15 @@ namespace UnityEngine {
 		const float FixedStep = 0.02f;
 		const float Bounciness = 0.8f;
 		static HashSet<string> contacts = new HashSet<string>();
+		static HashSet<int> ignoredLayerPairs = new HashSet<int>();
+
+		/// <summary>The project's collision matrix: colliders on these two layers never touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+			foreach (int key in new int[] { layer1 * 32 + layer2, layer2 * 32 + layer1 }) {
+				if (ignore) ignoredLayerPairs.Add(key);
+				else ignoredLayerPairs.Remove(key);
+			}
+		}
 
 		static List<CircleCollider2D> Colliders(int layerMask) {
 			List<CircleCollider2D> all = new List<CircleCollider2D>();
@@ -106,7 +115,7 @@ namespace UnityEngine {
 				for (int j = i + 1; j < all.Count; j++) {
 					CircleCollider2D a = all[i], b = all[j];
 					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (ra == rb) continue;
+					if (ra == rb || ignoredLayerPairs.Contains(a.gameObject.layer * 32 + b.gameObject.layer)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					bool dynamic = (ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic);
 					if (!(trigger ? ra != null || rb != null : dynamic)) continue;
