@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace Boomlagoon.JSON {
 
-	public enum JSONValueType {
+	internal enum JSONValueType {
 		String,
 		Number,
 		Object,
@@ -21,7 +21,7 @@ namespace Boomlagoon.JSON {
 		private JSONArray array;
 		private bool boolean;
 
-		public JSONValueType Type { get; private set; }
+		internal JSONValueType Type { get; private set; }
 
 		// Each accessor gives the default (0, false or null) when the value holds another type.
 		public string Str { get { return str; } }
@@ -152,26 +152,7 @@ namespace Boomlagoon.JSON {
 		}
 
 		internal static void WriteString(StringBuilder builder, string text) {
-			builder.Append('"');
-			foreach (char c in text) {
-				switch (c) {
-				case '"': builder.Append("\\\""); break;
-				case '\\': builder.Append("\\\\"); break;
-				case '\n': builder.Append("\\n"); break;
-				case '\r': builder.Append("\\r"); break;
-				case '\t': builder.Append("\\t"); break;
-				case '\b': builder.Append("\\b"); break;
-				case '\f': builder.Append("\\f"); break;
-				default:
-					if (c < ' ') {
-						builder.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
-					} else {
-						builder.Append(c);
-					}
-					break;
-				}
-			}
-			builder.Append('"');
+			builder.Append(JsonSerializer.Serialize(text));
 		}
 	}
 }

@@ -47,12 +47,6 @@ namespace UnityEngine {
 			c.MoveNext();
 			return c;
 		}
-
-		public void StopAllCoroutines() {
-			foreach (Coroutine c in Engine.coroutines) {
-				if (c.owner == this) c.done = true;
-			}
-		}
 	}
 
 	/// <summary>A running coroutine; the engine resumes it after Update once its wait is over.</summary>

@@ -11,7 +11,6 @@ namespace UnityEngine {
 		/// <summary>Degrees per second about z.</summary>
 		public float angularVelocity;
 		public float angularDrag;
-		public float gravityScale = 1;
 		public float mass = 1;
 		public bool isKinematic;
 		internal Vector2 pendingForce;
@@ -103,7 +102,7 @@ namespace UnityEngine {
 				rb.angularVelocity += rb.pendingTorque * (FixedStep / rb.mass);
 				rb.pendingForce = Vector2.zero;
 				rb.pendingTorque = 0;
-				if (!rb.isKinematic) rb.velocity += gravity * (rb.gravityScale * dt);
+				if (!rb.isKinematic) rb.velocity += gravity * dt;
 				rb.angularVelocity *= Mathf.Max(0, 1 - rb.angularDrag * dt);
 				go.transform.position += (Vector3)(rb.velocity * dt);
 				if (rb.angularVelocity != 0) go.transform.Rotate(Vector3.forward, rb.angularVelocity * dt);

@@ -10,13 +10,11 @@ namespace UnityEngine {
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float timeSinceLevelLoad { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float dt) {
 			frameCount++;
 			unscaledDeltaTime = dt;
-			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
@@ -55,7 +53,6 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		/// <summary>Half the view height in world units.</summary>
 		public float orthographicSize = 7.5f;
 		public float pixelWidth = 1024;

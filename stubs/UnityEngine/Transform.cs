@@ -58,10 +58,6 @@ namespace UnityEngine {
 			return new Vector3(s.x != 0 ? q.x / s.x : 0, s.y != 0 ? q.y / s.y : 0, s.z != 0 ? q.z / s.z : 0);
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
 		public Transform Find(string path) {
 			Transform current = this;
 			foreach (string part in path.Split('/')) {
