@@ -71,7 +71,7 @@ namespace UnityEngine {
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map) {
 			for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					bool inEngine = t.Assembly == typeof(Object).Assembly;
 					if (!f.IsPublic && !inEngine && !f.IsDefined(typeof(SerializeField), true)) continue;
 					f.SetValue(to, CloneValue(f.GetValue(from), map));
