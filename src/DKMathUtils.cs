@@ -95,7 +95,7 @@ public static class DKMathUtils
         // Only the shorter arc between the bounds counts, whichever order they come in. Example:
         // 10 in 350..30 gives range 40 and distances 20 and 20, so true.
         float range = AnglesDistanceDeg(minAngle, maxAngle);
-        return AnglesDistanceDeg(angle, minAngle) < range && AnglesDistanceDeg(angle, maxAngle) < range;
+        return AnglesDistanceDeg(angle, minAngle) <= range && AnglesDistanceDeg(angle, maxAngle) <= range;
     }
 
     /// <summary>
@@ -107,6 +107,6 @@ public static class DKMathUtils
         minAngle = NormalizeAngleRad(minAngle);
         maxAngle = NormalizeAngleRad(maxAngle);
         float range = AnglesDistanceRad(minAngle, maxAngle);
-        return AnglesDistanceRad(angle, minAngle) < range && AnglesDistanceRad(angle, maxAngle) < range;
+        return AnglesDistanceRad(angle, minAngle) <= range && AnglesDistanceRad(angle, maxAngle) <= range;
     }
 }

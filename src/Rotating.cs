@@ -21,8 +21,8 @@ public class Rotating : EnemyBehaviour {
             float angle = Mathf.Sign((rigidbody2D.transform.position - prevPosition).x) * Vector3.Angle(Vector3.up, rigidbody2D.transform.position - prevPosition);
             angle = DKMathUtils.NormalizeAngleDeg(angle);
             
-            // Turns at most 0.2 degrees per frame toward the direction of travel.
-            float angleChange = Mathf.Clamp(angle - currAngle, -maxRotationChange, maxRotationChange);
+            // Turns at most 0.2 degrees per frame toward the direction of travel, the shorter way round.
+            float angleChange = Mathf.Clamp(Mathf.DeltaAngle(currAngle, angle), -maxRotationChange, maxRotationChange);
             currAngle += angleChange;
             rigidbody2D.transform.rotation = Quaternion.AngleAxis(-1 * currAngle, Vector3.forward);
         }

@@ -22,9 +22,9 @@ public class RowFormationLoader : EnemyLoader {
         base.InitEnemies();
 
         // Gap between neighbours. For example, minPosX -6, maxPosX 6 and count 5 place them 3
-        // units apart.
-        float deltaX = (maxPosX - minPosX) / (count - 1);
-        float deltaY = (maxPosY - minPosY) / (count - 1);
+        // units apart. A row of one has no gap to divide.
+        float deltaX = (maxPosX - minPosX) / Mathf.Max(1, count - 1);
+        float deltaY = (maxPosY - minPosY) / Mathf.Max(1, count - 1);
 
         for (int i = 0; i < count; ++i) {
             GameObject enemy = new GameObject();

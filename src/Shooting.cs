@@ -106,7 +106,7 @@ public class Shooting : EnemyBehaviour {
 
                     // second half
                     for (int i = count / 2; i < count; ++i) {
-                        float currAngle = DKMathUtils.TransformToRange(i, Mathf.Max(1, count / 2), Mathf.Max(1, count - 1), anglesRange.y, anglesRange.x);
+                        float currAngle = DKMathUtils.TransformToRange(i, count / 2, Mathf.Max(count / 2 + 1, count - 1), anglesRange.y, anglesRange.x);
 
                         for (int j = 0; j < subCount; ++j) {
                             float time = Time.time + 0.5f + (i * subInterval) + (j * 0.3f);

@@ -62,6 +62,7 @@ public class ShotController : MonoBehaviour {
 
 	void OnDestroy () {
 		Messenger<GameObject>.RemoveListener("KNIGHT_DESTROYED", OnKnightDestroyed);
+		Messenger<GameObject>.RemoveListener("KNIGHT_BURNT", OnKnightBurned);
 		Messenger.RemoveListener("MULTI_SHOTS_COLLECTED", OnMultiShotsCollected);
 		Messenger.RemoveListener("MACHINE_GUN_COLLECTED", OnMachineGunCollected);
 	}

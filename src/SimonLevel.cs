@@ -132,6 +132,8 @@ public class SimonLevel : LevelBehaviour {
                 foreach (Collider2D collider in currKnight.GetComponents<Collider2D>()) {
                     collider.enabled = false;
                 }
+                // The knight has answered; losing it later costs nothing.
+                currKnight = null;
 
                 if (stopOnWin && notes.Count >= notesToWin) {
                     StartCoroutine(StartWinSequence());
@@ -168,9 +170,9 @@ public class SimonLevel : LevelBehaviour {
         playbackInterval = 0.2f;
         StartPlayback();
         
-        // Waits roughly for the 16-note fast tune: 0.2 * 17 = 3.4 seconds, plus the 1.5 second
-        // playback delay not counted here.
-        yield return new WaitForSeconds(playbackInterval * (notes.Count + 1));
+        // Waits for the 1.5 second playback delay and then the whole tune, one playbackInterval
+        // a note and one more.
+        yield return new WaitForSeconds(1.5f + playbackInterval * (notes.Count + 1));
         SoundManager.PlayEffect("simon_win");
         Messenger.Broadcast("LEVEL_WON");
     }
@@ -252,9 +254,9 @@ public class SimonLevel : LevelBehaviour {
 	}
 	
 	private void OnKnightDestroyed(GameObject knight) {
-		// Losing the knight only costs a life while the player is answering and the level is
-		// running.
-		if (!playback && LevelManager.State == LevelState.Running) {
+		// Losing the knight that is answering only costs a life while the player is answering and
+		// the level is running.
+		if (!playback && knight == currKnight && LevelManager.State == LevelState.Running) {
 			OnFailed();
 		}
 	}
@@ -277,9 +279,9 @@ public class SimonLevel : LevelBehaviour {
 	// Calculate a velocity that'll make our knight land without immediately hitting a platform
 	public Vector2 GetBounceVelocity(Vector3 position) {
 		float bounceHeight = 10;
-		// From v^2 = 2gh the apex of a 10-unit bounce is reached after sqrt(h / g); with gravity
-		// -9.81 that is about 1.01 seconds.
-		float timeToApex = Mathf.Sqrt(-1 * bounceHeight / Physics2D.gravity.y);
+		// From h = g * t^2 / 2 the apex of a 10-unit bounce is reached after sqrt(2h / g); with
+		// gravity -9.81 that is about 1.43 seconds.
+		float timeToApex = Mathf.Sqrt(-2 * bounceHeight / Physics2D.gravity.y);
 		float vy = -1 * Physics2D.gravity.y * timeToApex;
 		
 		// Now figure out the horizontal component based on where we entered the level

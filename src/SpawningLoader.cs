@@ -58,6 +58,8 @@ public class SpawningLoader : EnemyLoader {
 	public override void Update () {
 		base.Update();
 		if (isPaused) {
+			// A freeze holds the next spawn back by as long as it lasts.
+			nextSpawn += Time.deltaTime;
 			return;
 		}
 		if (Time.time > nextSpawn) {

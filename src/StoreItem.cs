@@ -123,9 +123,12 @@ public class StoreItem : MonoBehaviour {
 				// level.
 				StoreManager.SetItemLevel (itemName, StoreManager.GetItemLevel (itemName) + 1);
 
-				tk2dSprite newProgressItem = transform.Find ("progressItems/square" + StoreManager.GetItemLevel (itemName)).GetComponent<tk2dSprite> ();
-				newProgressItem.transform.localScale = Vector3.zero;
-				HOTween.To (newProgressItem.transform, 0.15f, new TweenParms ().Prop ("localScale", new Vector3 (1f, 1f, 1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack));
+				// Only upgrades show progress squares; an item without levels can be bought past five.
+				if (itemType == "upgrade") {
+						tk2dSprite newProgressItem = transform.Find ("progressItems/square" + StoreManager.GetItemLevel (itemName)).GetComponent<tk2dSprite> ();
+						newProgressItem.transform.localScale = Vector3.zero;
+						HOTween.To (newProgressItem.transform, 0.15f, new TweenParms ().Prop ("localScale", new Vector3 (1f, 1f, 1f)).Ease(Holoville.HOTween.EaseType.EaseOutBack));
+				}
 
 				UpdateInfo ();
 

@@ -120,7 +120,9 @@ public class StoreManager : MonoBehaviour {
 		}
 
 		private void OnStoreSignClick () {
-				PlayerPrefs.DeleteAll ();
+				// Wiping the save is a developers' reset, kept out of release builds.
+				if (Debug.isDebugBuild)
+						PlayerPrefs.DeleteAll ();
 				UpdateStore ();
 				BlinkSign (0.0f);
 		}

@@ -89,7 +89,8 @@ public class WorldItem : MonoBehaviour {
 			// Scrolling is disabled while zoomed so the world strip stays still under the picker.
 			worldSelect.DisableScroll();
 
-			// hide world items
+			// hide world items, after any return still under way
+			HOTween.Complete(transform);
 			HOTween.To(transform,0.6f,new TweenParms().Prop("localRotation", new Vector3(0,0,10)).Ease(EaseType.EaseOutQuint));
 			// Relative tweens: scale adds 1.75 and position adds 1.42 in y; the reverse path
 			// subtracts the same 1.42, so both must stay matched.
@@ -117,6 +118,8 @@ public class WorldItem : MonoBehaviour {
 
 			//move the box away
 			HOTween.Kill(levelSelect.transform);
+			// A zoom still under way ends first, so the relative return lands where it started.
+			HOTween.Complete(transform);
 
 			// show world items
 			HOTween.To(transform,0.6f,new TweenParms().Prop("localRotation", new Vector3(0,0,0)).Ease(EaseType.EaseInQuint));

@@ -9,6 +9,7 @@ public class WorldSelectScreen : MonoBehaviour {
 	/// </summary>
 	public static bool scrollToWorld2 = false;
 	private bool zoomedInToLevelSelect;
+	private int zoomedOutFrame = -1;
 
 	private void Start(){
 		Utils.HideLoadingScreen();
@@ -24,8 +25,8 @@ public class WorldSelectScreen : MonoBehaviour {
 
 	void Update () {
 		// Escape leaves to the main menu only when not zoomed in; WorldItem handles Escape while
-		// zoomed.
-		if(Input.GetKeyDown(KeyCode.Escape) && !zoomedInToLevelSelect) {
+		// zoomed, and the Escape that zoomed out this frame does not leave as well.
+		if(Input.GetKeyDown(KeyCode.Escape) && !zoomedInToLevelSelect && zoomedOutFrame != Time.frameCount) {
 			Utils.ShowLoadingScreen(0);
 			// The 1s delay gives the loading screen time to appear before the scene loads.
 			Utils.DelayedCall(1, GoToMainMenu);
@@ -48,6 +49,7 @@ public class WorldSelectScreen : MonoBehaviour {
 		scrollable.allowSwipeScrolling = true;
 		scrollable.enabled = true;
 		zoomedInToLevelSelect = false;
+		zoomedOutFrame = Time.frameCount;
 	}
 
 	public bool isSnapping {

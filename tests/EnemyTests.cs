@@ -82,6 +82,17 @@ public class EnemyTests {
 	}
 
 	[Fact]
+	public void FanReverseOfTwoShootsOutThenBack() {
+		Play play = Quiet("score_01");
+		Shooting shooter = Place("Enemies/Shooter", 0, 8).GetComponent<Shooting>();
+		shooter.pattern = Shooting.ShootingPattern.FanReverse;
+		shooter.count = 2;
+		play.Do("wait 5.6");
+		List<Vector2> shots = All("ShotBullet(Clone)").Select(bullet => bullet.rigidbody2D.velocity).ToList();
+		Assert.Equal(new[] { -140, -140, -40, -40 }, shots.Select(v => Mathf.RoundToInt(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg)).OrderBy(a => a));
+	}
+
+	[Fact]
 	public void BulletIsGoneOnceOutOfSight() {
 		Play play = Quiet("score_01");
 		GameObject bullet = Place("Enemies/ShotBullet", 0, 14);

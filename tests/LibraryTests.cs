@@ -43,7 +43,7 @@ public class LibraryTests {
 		Assert.True(DKMathUtils.AngleInRangeDeg(10, 350, 30));
 		Assert.True(DKMathUtils.AngleInRangeDeg(10, 30, 350));
 		Assert.False(DKMathUtils.AngleInRangeDeg(40, 350, 30));
-		Assert.False(DKMathUtils.AngleInRangeDeg(30, 350, 30));
+		Assert.True(DKMathUtils.AngleInRangeDeg(30, 350, 30));
 		Assert.True(DKMathUtils.AngleInRangeRad(0, -0.5f, 0.5f));
 		Assert.False(DKMathUtils.AngleInRangeRad(1, -0.5f, 0.5f));
 	}

@@ -28,6 +28,15 @@ public class LoaderTests {
 			Assert.True(row[i].transform.position.y > -2 && row[i].transform.localScale.x > 0);
 			Assert.Equal(7 - i, row[i].GetComponent<HittableEnemy>().incomingStopHeight);
 		}
+
+		RowFormationLoader single = new GameObject().AddComponent<RowFormationLoader>();
+		single.count = 1;
+		single.minPosX = -7;
+		single.maxPosX = 7;
+		single.maxPosY = 7;
+		single.InitEnemies();
+		Assert.Equal(-7, single.enemies[0].transform.position.x);
+		Assert.Equal(7, single.enemies[0].incomingStopHeight);
 	}
 
 	// Every field read from a level file is written back, and what is written reads back the same.
@@ -116,6 +125,21 @@ public class LoaderTests {
 		spawner.GetComponent<HittableEnemy>().TakeDamage(100, minions[0]);
 		play.Do("wait 6");
 		Assert.Equal(1, added[0]);
+	}
+
+	// A freeze holds the spawner back, so no burst of minions follows it.
+	[Fact]
+	public void SpawnerKeepsItsPaceAfterAFreeze() {
+		Play play = Play.Level("survival_02").Do("wait 6.1");
+		List<float> added = new List<float>();
+		Messenger.AddListener("ENEMY_ADDED", () => added.Add(Time.time));
+		for (int i = 0; i < 8; i++) {
+			Messenger.Broadcast("FREEZE_STARTED");
+			play.Do("wait 2.5");
+		}
+		play.Do("wait 12");
+		Assert.NotEmpty(added);
+		for (int i = 1; i < added.Count; i++) Assert.True(added[i] - added[i - 1] >= 4);
 	}
 
 	[Fact]

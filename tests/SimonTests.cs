@@ -83,9 +83,10 @@ public class SimonTests {
 		Assert.Equal(6, middle.y, 3);
 		Assert.Equal(new Vector3(2, 3, 0), level.GetDashPosition(new Vector3(2, 3, 0)));
 
+		// The bounce peaks 10 units up, right above the middle.
 		Vector2 bounce = level.GetBounceVelocity(new Vector3(3, 7, 0));
-		float timeToApex = Mathf.Sqrt(10 / 9.81f);
-		Assert.Equal(-3 / timeToApex, bounce.x, 3);
-		Assert.Equal(9.81f * timeToApex, bounce.y, 3);
+		float timeToApex = bounce.y / 9.81f;
+		Assert.Equal(10, bounce.y * timeToApex / 2, 3);
+		Assert.Equal(0, 3 + bounce.x * timeToApex, 3);
 	}
 }

@@ -112,15 +112,13 @@ public class StoreTests {
 	}
 
 	[Fact]
-	public void SignTapClearsTheSave() {
+	public void SignTapFlickersTheSignAndKeepsTheSave() {
 		Play play = Play.Store();
 		GlobalSettings.CoinBalance = 5000;
-		GlobalSettings.maxLevelCompleted = 5;
 		StoreManager.SetItemLevel("knightHitDamage", 1);
 		play.Do("wait 0.1", "click " + Store + "Title/store_title");
-		Assert.Equal(0, GlobalSettings.CoinBalance);
-		Assert.Equal("500", Price("knightHitDamage"));
-		Assert.Equal("LOCKED", Price("machineGunPowerup"));
-		Assert.Equal("0", StoreManager.instance.coinBalance.FrontText.text);
+		Assert.Equal(2, play.Count("[sound] neon_short"));
+		Assert.Equal(5000, GlobalSettings.CoinBalance);
+		Assert.Equal("1,500", Price("knightHitDamage"));
 	}
 }

@@ -34,6 +34,21 @@ public class WorldSelectTests {
 		Assert.Equal(1, play.Count("[scene] load main"));
 	}
 
+	// Scripts run in no set order; here the world's Update comes ahead of the screen's.
+	class WorldUpdatesFirst : MonoBehaviour {
+		public WorldItem world;
+		void Update() { world.gameObject.SendMessage("Update"); }
+	}
+
+	[Fact]
+	public void EscapeOnTheBoxOnlyClosesItWhicheverScriptRunsFirst() {
+		Play play = Play.WorldSelect().Do("wait 0.1", "click WorldSelectScreen/Content/World1", "wait 1");
+		GameObject.Find("SoundManager").AddComponent<WorldUpdatesFirst>().world = GameObject.Find("WorldSelectScreen/Content/World1").GetComponent<WorldItem>();
+		play.Do("key Escape", "wait 1.5");
+		Assert.Equal(21.7f, Box().localPosition.y, 3);
+		Assert.False(play.Logged("[scene]"));
+	}
+
 	[Fact]
 	public void SwipingAcrossAWorldDoesNotOpenIt() {
 		Play play = Play.WorldSelect().Do("wait 0.1", "move 0 7");

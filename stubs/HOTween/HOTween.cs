@@ -1,5 +1,5 @@
 // Small working stand-in for the HOTween tween plug-in, written from the game's calls.
-// Entry point (To, Kill, IsTweening), the enums the game names, TweenEvent, and the hidden
+// Entry point (To, Kill, Complete, IsTweening), the enums the game names, TweenEvent, and the hidden
 // "HOTween" GameObject whose Update advances every registered tween.
 using System.Collections.Generic;
 using UnityEngine;
@@ -59,6 +59,19 @@ namespace Holoville.HOTween
 				else if (c is Sequence) count += ((Sequence)c).KillTweensWithId(p_intId);
 			}
 			return count;
+		}
+
+		// Sends every finite tween on the target to its end and kills it.
+		public static void Complete(object p_target)
+		{
+			foreach (ABSTweenComponent c in tweens.ToArray()) {
+				Tweener t = c as Tweener;
+				if (t != null && t.target == p_target && t.loops > 0) {
+					float dt = float.MaxValue;
+					t.Step(ref dt);
+					Remove(t);
+				}
+			}
 		}
 
 		public static bool IsTweening(object p_target)

@@ -43,7 +43,7 @@ namespace Holoville.HOTween
 
 		internal readonly object target;
 		readonly float duration;
-		readonly int loops;
+		internal readonly int loops;
 		readonly LoopType loopType;
 		readonly TweenDelegate.EaseFunc ease;
 		readonly float overshootOrAmplitude;

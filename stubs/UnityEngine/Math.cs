@@ -180,6 +180,7 @@ namespace UnityEngine {
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }
+		public static float DeltaAngle(float current, float target) { return Repeat(target - current + 180, 360) - 180; }
 	}
 
 	/// <summary>Seedable random source; Range(int, int) excludes max, Range(float, float) includes it.</summary>

@@ -50,6 +50,8 @@ namespace UnityEngine {
 	public static class Debug {
 		/// <summary>Where the log goes; the console unless the host points it elsewhere.</summary>
 		public static Action<string> sink = Console.WriteLine;
+		/// <summary>The host plays the game as a release build.</summary>
+		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { sink(message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { sink("ERROR: " + message); }
