@@ -116,7 +116,7 @@ public class ShotController : MonoBehaviour {
 		else {
 
 		
-			Vector3 mousePosInWorla = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector3 mousePosInWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			if (Input.GetMouseButtonDown(0)) {
 				mouseDown = true; 
 			}
@@ -125,11 +125,11 @@ public class ShotController : MonoBehaviour {
 			if (mouseDown == true) {
 				GameObject mostRecentKnight = GameObject.FindGameObjectWithTag("Knight");
 				if (mostRecentKnight != null && LevelManager.current.dashTutorial == null && LevelManager.current.properties.levelType == LevelProperties.LevelType.Maze) {
-					if ((mostRecentKnight.transform.position - mousePosInWorla).magnitude > 6.0f && mousePosInWorla.y - mostRecentKnight.transform.position.y > 2) {
+					if ((mostRecentKnight.transform.position - mousePosInWorld).magnitude > 6.0f && mousePosInWorld.y - mostRecentKnight.transform.position.y > 2) {
 						// In maze levels, aiming far from and above the live knight lets a new
 						// shot through even with knights still on screen.
 						mouseIsInDashTutorialState = true;
-					} else if ((mostRecentKnight.transform.position - mousePosInWorla).magnitude > 12f && mousePosInWorla.y > 11) {
+					} else if ((mostRecentKnight.transform.position - mousePosInWorld).magnitude > 12f && mousePosInWorld.y > 11) {
 						mouseIsInDashTutorialState = true;
 					}
 				}
@@ -154,7 +154,7 @@ public class ShotController : MonoBehaviour {
 				if (shotEnabled) {
 					king.ThrowKnight();
 					lastShotTime = Time.time;
-					Vector2 shotVelocity = VelocityForShot(new Vector2(mousePosInWorla.x, mousePosInWorla.y));
+					Vector2 shotVelocity = VelocityForShot(new Vector2(mousePosInWorld.x, mousePosInWorld.y));
 					StartCoroutine(ShootKnight(shotVelocity));
 					if (multiShotsLeft > 0) {
 						multiShotsLeft--;
@@ -169,7 +169,7 @@ public class ShotController : MonoBehaviour {
 			if (mouseDown == true && shotEnabled) {
 				trajectoryRenderer.enabled = true; 
 				SimulatePath();
-				king.FaceDirection(mousePosInWorla.x < 0 ? "left" : "right");
+				king.FaceDirection(mousePosInWorld.x < 0 ? "left" : "right");
 			} else {
 				trajectoryRenderer.enabled = false;
 			}
@@ -222,25 +222,25 @@ public class ShotController : MonoBehaviour {
 		float grav_y = Physics2D.gravity.y;
 		
 		// Launch vertical speed needed to reach the apex: sqrt(2 * g * h), with gravity negative.
-		float sqrt = -1 * grav_y * Mathf.Sqrt(-2 * dist_apex_y / grav_y);
+		float velocity_y = -1 * grav_y * Mathf.Sqrt(-2 * dist_apex_y / grav_y);
 		
-		float elem = Mathf.Pow(sqrt, 2) + 2 * grav_y * dist_y;
+		float discriminant = Mathf.Pow(velocity_y, 2) + 2 * grav_y * dist_y;
 		
-		if (elem < 0) {
+		if (discriminant < 0) {
 			Debug.LogError("determinant < 0");
 			return new Vector2(0, 0);
 		}
 		
 		// Solves y = v t + g t^2 / 2 for the time at the target height; taking the larger root
 		// means the knight arrives on the way down.
-		float velocity_y = (-sqrt + Mathf.Sqrt(elem)) / grav_y;
-		float velocity_y2 = (-sqrt - Mathf.Sqrt(elem)) / grav_y;
+		float time_1 = (-velocity_y + Mathf.Sqrt(discriminant)) / grav_y;
+		float time_2 = (-velocity_y - Mathf.Sqrt(discriminant)) / grav_y;
 		
-		float velX_helper = Mathf.Max(velocity_y, velocity_y2);
+		float time_to_target = Mathf.Max(time_1, time_2);
 		
-		float velocity_x = dist_x / velX_helper;
+		float velocity_x = dist_x / time_to_target;
 		
-		return new Vector2(velocity_x, sqrt);
+		return new Vector2(velocity_x, velocity_y);
 		
 	}	
 	
@@ -311,13 +311,13 @@ public class ShotController : MonoBehaviour {
 
 	void SimulatePath()
 	{
-		Vector3 mousePosInWorla = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 mousePosInWorld = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		// The path is rebuilt only when the mouse moves.
-		if ((lastMousePos - mousePosInWorla).sqrMagnitude == 0) {
+		if ((lastMousePos - mousePosInWorld).sqrMagnitude == 0) {
 			return;
 		}
-		lastMousePos = mousePosInWorla;
-		Vector2 shotVelocity = VelocityForShot(new Vector2(mousePosInWorla.x, mousePosInWorla.y));
+		lastMousePos = mousePosInWorld;
+		Vector2 shotVelocity = VelocityForShot(new Vector2(mousePosInWorld.x, mousePosInWorld.y));
 
 		Vector2 currPos = new Vector2 (transform.position.x, transform.position.y);
 		
@@ -345,13 +345,13 @@ public class ShotController : MonoBehaviour {
 			verticesRight.Add (offsetb);
 
 			// raycast between controlled points based off of their actual shape
-			RaycastHit2D lol = Physics2D.Raycast(offseta, currDir, currDir.magnitude, 1 << LayerMask.NameToLayer("Enemies"));
-			if (lol) {
+			RaycastHit2D leftHit = Physics2D.Raycast(offseta, currDir, currDir.magnitude, 1 << LayerMask.NameToLayer("Enemies"));
+			if (leftHit) {
 				// hit an enemy is our set range
 				break;
 			}
-			RaycastHit2D rol = Physics2D.Raycast(offsetb, currDir, currDir.magnitude, 1 << LayerMask.NameToLayer("Enemies"));
-			if (rol) {
+			RaycastHit2D rightHit = Physics2D.Raycast(offsetb, currDir, currDir.magnitude, 1 << LayerMask.NameToLayer("Enemies"));
+			if (rightHit) {
 				// hit an enemy is our set range
 				break;
 			}
