@@ -173,12 +173,12 @@ public class DifficultyManager
     /// <summary>
     /// Factors the Maximum Velocity for the roaming enemies, based on the current personal difficulty
     /// </summary>
-    public static float FactorRoamingMaxVelocity(float baseVeclocity)
+    public static float FactorRoamingMaxVelocity(float baseVelocity)
     {
         // The clamp bounds the final velocity, not the factor, so even PD 0 maps a base outside
         // 2.5–6 into that range.
-        float adjustmentFactor = baseVeclocity * (1f + (personalDifficulty / GlobalSettings.gameConfig.GetNumber("DifficultyRoamingVelocityFactor")));
-        return Mathf.Clamp (adjustmentFactor, 2.5f, 6.0f);
+        float newVelocity = baseVelocity * (1f + (personalDifficulty / GlobalSettings.gameConfig.GetNumber("DifficultyRoamingVelocityFactor")));
+        return Mathf.Clamp (newVelocity, 2.5f, 6.0f);
     }
 
     /// <summary>
