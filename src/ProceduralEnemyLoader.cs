@@ -91,24 +91,24 @@ public class ProceduralEnemyLoader : EnemyLoader
 
 		// A missing startTime keeps the current value, while endTime, minPosX and maxPosX fall
 		// back to 20, -8 and 8.
-		if (loaderJson.ContainsKey("startTime")) startTime = (float)loaderJson.GetNumber("startTime");
-		if (loaderJson.ContainsKey("endTime")) endTime = (float)loaderJson.GetNumber("endTime");
+		if (loaderJson.ContainsKey("startTime")) startTime = loaderJson.GetNumber("startTime");
+		if (loaderJson.ContainsKey("endTime")) endTime = loaderJson.GetNumber("endTime");
 		else endTime = 20;
 
-		if (loaderJson.ContainsKey("minPosX")) minPosX = (float)loaderJson.GetNumber("minPosX");
+		if (loaderJson.ContainsKey("minPosX")) minPosX = loaderJson.GetNumber("minPosX");
 		else minPosX = -8f;
 
-		if (loaderJson.ContainsKey("maxPosX")) maxPosX = (float)loaderJson.GetNumber("maxPosX");
+		if (loaderJson.ContainsKey("maxPosX")) maxPosX = loaderJson.GetNumber("maxPosX");
 		else maxPosX = 8f;
 
 		// The interval and speed keys have no fallback and are always read.
-		startMinSpawnInterval = (float)loaderJson.GetNumber("startMinSpawnInterval");
-		startMaxSpawnInterval = (float)loaderJson.GetNumber("startMaxSpawnInterval");
-		endMinSpawnInterval = (float)loaderJson.GetNumber("endMinSpawnInterval");
-		endMaxSpawnInterval = (float)loaderJson.GetNumber("endMaxSpawnInterval");
-		startMinUpSpeed = (float)loaderJson.GetNumber("startMinUpSpeed");
-		startMaxUpSpeed = (float)loaderJson.GetNumber("startMaxUpSpeed");
-		endMinUpSpeed = (float)loaderJson.GetNumber("endMinUpSpeed");
-		endMaxUpSpeed = (float)loaderJson.GetNumber("endMaxUpSpeed");
+		startMinSpawnInterval = loaderJson.GetNumber("startMinSpawnInterval");
+		startMaxSpawnInterval = loaderJson.GetNumber("startMaxSpawnInterval");
+		endMinSpawnInterval = loaderJson.GetNumber("endMinSpawnInterval");
+		endMaxSpawnInterval = loaderJson.GetNumber("endMaxSpawnInterval");
+		startMinUpSpeed = loaderJson.GetNumber("startMinUpSpeed");
+		startMaxUpSpeed = loaderJson.GetNumber("startMaxUpSpeed");
+		endMinUpSpeed = loaderJson.GetNumber("endMinUpSpeed");
+		endMaxUpSpeed = loaderJson.GetNumber("endMaxUpSpeed");
 	}
 }

@@ -74,17 +74,17 @@ public class RowFormationLoader : EnemyLoader {
     public override void FromJson(JSONObject loaderJson) {
         base.FromJson(loaderJson);
 
-        spawnTime = (float)loaderJson["spawnTime"].Number;
+        spawnTime = loaderJson["spawnTime"].Number;
         // Enums are saved by name, so renaming a member makes older saved data fail to parse.
         enemyType = (EnemyDef.EnemyTypes)Enum.Parse(typeof(EnemyDef.EnemyTypes), loaderJson["enemyType"].Str);
         direction = (EnemyDef.Direction)Enum.Parse(typeof(EnemyDef.Direction), loaderJson["direction"].Str);
-        count = (int)loaderJson["count"].Int;
-        minPosX = (float)loaderJson["minPosX"].Number;
-        maxPosX = (float)loaderJson["maxPosX"].Number;
-        minPosY = (float)loaderJson["minPosY"].Number;
-        maxPosY = (float)loaderJson["maxPosY"].Number;
-        incomingSpeed = (float)loaderJson["incomingSpeed"].Number;
-        upVelocity = (float)loaderJson["upVelocity"].Number;
+        count = loaderJson["count"].Int;
+        minPosX = loaderJson["minPosX"].Number;
+        maxPosX = loaderJson["maxPosX"].Number;
+        minPosY = loaderJson["minPosY"].Number;
+        maxPosY = loaderJson["maxPosY"].Number;
+        incomingSpeed = loaderJson["incomingSpeed"].Number;
+        upVelocity = loaderJson["upVelocity"].Number;
     }
     #endregion
 }

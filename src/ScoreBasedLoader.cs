@@ -98,7 +98,7 @@ public class ScoreBasedLoader : EnemyLoader {
     public override void FromJson(JSONObject loaderJson) {
         base.FromJson(loaderJson);
 
-        maxEnemies = (int)loaderJson["maxEnemies"].Int;
+        maxEnemies = loaderJson["maxEnemies"].Int;
     }
     #endregion
 }

@@ -268,7 +268,7 @@ public class SimonLevel : LevelBehaviour {
 			if (position.x > (enemy.transform.position.x - 2) && position.x < (enemy.transform.position.x + 2)) {
 				// The singer's x across the screen width maps to an angle from 45 to 135 degrees,
 				// so the dash point sits one unit above the singer, leaning toward the centre.
-				float angle = DKMathUtils.TransformToRange((enemy.transform.position.x), -0.5f * tk2dCamera.Instance.ScreenExtents.width, 0.5f * tk2dCamera.Instance.ScreenExtents.width, (float)Mathf.PI / 4, (3 * (float)Mathf.PI) / 4);
+				float angle = DKMathUtils.TransformToRange((enemy.transform.position.x), -0.5f * tk2dCamera.Instance.ScreenExtents.width, 0.5f * tk2dCamera.Instance.ScreenExtents.width, Mathf.PI / 4, (3 * Mathf.PI) / 4);
 				return enemy.transform.position + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle));
 			}
 		}

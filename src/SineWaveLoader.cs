@@ -39,7 +39,7 @@ public class SineWaveLoader : EnemyLoader {
                 // and Right give 1, 0.5, 0, -0.5, -1; Left reverses them.
                 enemyDef.sidewaysSineBasedProgress = (Mathf.Floor(count / 2f) - i) * spacing;
             } else {
-                enemyDef.sidewaysSineBasedProgress = ((float)i - Mathf.Floor(count / 2f)) * spacing;
+                enemyDef.sidewaysSineBasedProgress = (i - Mathf.Floor(count / 2f)) * spacing;
             }
             enemyDef.sidewaysMaxDistance = distance;
             enemyDef.sidewaysStartDirection = direction;
@@ -65,10 +65,10 @@ public class SineWaveLoader : EnemyLoader {
     public override void FromJson(JSONObject loaderJson) {
         base.FromJson(loaderJson);
 
-        speed = (float)loaderJson["speed"].Number;
-        count = (int)loaderJson["count"].Int;
-        spacing = (float)loaderJson["spacing"].Number;
-        distance = (float)loaderJson["distance"].Number;
+        speed = loaderJson["speed"].Number;
+        count = loaderJson["count"].Int;
+        spacing = loaderJson["spacing"].Number;
+        distance = loaderJson["distance"].Number;
 
         // direction is optional in saved data. When it is absent, the current value is kept.
         if (loaderJson.ContainsKey("direction")) {

@@ -98,7 +98,7 @@ public class SpawningLoader : EnemyLoader {
 		spawnerPosition = Utils.JsonArrayToVector2(loaderJson["spawnerPosition"].Array);
 		spawnerVelocity = Utils.JsonArrayToVector2(loaderJson["spawnerVelocity"].Array);
 		spawnedPosition = Utils.JsonArrayToVector2(loaderJson["spawnedPosition"].Array);
-		spawnMaxInterval = (float) loaderJson["spawnMaxInterval"].Number;
-		spawnMinInterval = (float) loaderJson["spawnMinInterval"].Number;
+		spawnMaxInterval = loaderJson["spawnMaxInterval"].Number;
+		spawnMinInterval = loaderJson["spawnMinInterval"].Number;
 	}
 }

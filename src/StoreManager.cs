@@ -168,7 +168,7 @@ public class StoreManager : MonoBehaviour {
 				// An item without unlockLevel gets -99, which is below any completed level, so it
 				// never shows as locked.
 				if (item.ContainsKey ("unlockLevel"))
-						return (int)item.GetInt ("unlockLevel");	
+						return item.GetInt ("unlockLevel");	
 				else
 						return -99;
 		}
